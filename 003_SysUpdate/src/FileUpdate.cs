@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using System.Windows.Forms;
+using Reference.Implement;
+using System.IO.Compression;
+using FileUpdate;
+
+
+namespace SysUpdate
+{
+    public class FileUpdate
+    {
+        public int total;
+        private int now; //当前已更新的字节数
+        public decimal pct;//更新进度的百分比
+        private string ClientPath;
+
+        private int PageSize = 1024 * 256;
+
+        public FileUpdate(string ClientPath)
+        {
+            this.ClientPath = ClientPath;
+        }
+
+        /// <summary>
+        /// 进行客户端和服务端文件对比不一致的返回对照得出的更新文件
+        /// </summary>
+        /// <param name="dic">客户端生成的文件集合</param>
+        public object CheckFile(Dictionary<string, FileUpdateModel> dic)
+        {
+            string path = AppDomain.CurrentDomain.BaseDirectory + ClientPath;
+
+            var ckF = new { ChkList = dic };
+            ResultHelper r = JsonHelper.GetResult(ModuleBase.CrossCall(Reference.Implement.JsonHelper.CreateRequest("SYS_GetUpdateList", "", "", "", ckF)));
+
+            Dictionary<string, FileUpdateModel> _SDic = new Dictionary<string, FileUpdateModel>();
+            Dictionary<string, FileUpdateModel> _AddDic = new Dictionary<string, FileUpdateModel>();
+
+            if (r.IsSucc)
+            {
+                dynamic U = JsonHelper.DeserializeObject<object>(JsonHelper.GetJsonStrVal(r.JsonStr, "UpdFile", ""));
+                _SDic = JsonHelper.DeserializeObject<Dictionary<string, FileUpdateModel>>(Convert.ToString(U.New));
+
+                _AddDic = JsonHelper.DeserializeObject<Dictionary<string, FileUpdateModel>>(Convert.ToString(U.Upd));
+            }
+
+            return new { New = _SDic, Upd = _AddDic };
+        }
+
+        /// <summary>
+        /// 计算下载的总长度
+        /// </summary>
+        public void CalcTotal(dynamic dc)
+        {
+            var req1 = dc.New;
+            dynamic dc2 = dc.Upd;
+
+            now = 0;
+            total = 0;
+            foreach (var Mkey in req1.Keys)
+            {
+                total += req1[Mkey].FileSize;
+            }
+
+            foreach (var Akey in dc2.Keys)
+            {
+                total += dc2[Akey].FileSize;
+            }
+        }
+
+        public bool Update(FileUpdateModel file)
+        {
+            file.PathC = AppDomain.CurrentDomain.BaseDirectory + ClientPath;
+            file.PageSize = PageSize;
+            file.Data = "";
+            var reqToken = new { UpdFile = file };
+
+            file = JsonHelper.DeserializeObject<FileUpdateModel>(JsonHelper.GetJsonStrVal(JsonHelper.GetResult(ModuleBase.CrossCall(Reference.Implement.JsonHelper.CreateRequest("SYS_UpdateFile", "", "", "", reqToken))).JsonStr, "UpdFile", ""));
+
+            // 计算已经更新的字节数
+            if (file.RealSize > 0)
+            {
+                now += file.RealSize;
+                pct = Math.Round((decimal)now * 100 / (decimal)total);
+                pct = pct > 100 ? 100 : pct;
+            }
+
+            //更新文件
+            FileUpdateHelper updateHelper = new FileUpdateHelper();
+            try
+            {
+                updateHelper.WriteFileData(file, true);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+
+            return file.Data != "";
+        }
+    }
+}
