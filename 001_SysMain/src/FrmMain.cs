@@ -267,8 +267,26 @@ namespace SysMain
             return tp;
         }
 
+        public void AddTab(string Title, Type tp, bool Select)
+        {
+            // 新建窗体放入新的标签页，并传入当前用户信息
+            Form frm = (Form)Activator.CreateInstance(tp);
+            if (frm is BaseFrm)
+                ((BaseFrm)frm).UserInfo = UserInfo;
+            frm.TopLevel = false;
+            frm.FormBorderStyle = FormBorderStyle.None;
+            frm.Dock = DockStyle.Fill;
+            TabPage tpg = new TabPage(Title);
+            tpg.Controls.Add(frm);
+            TabMain.TabPages.Add(tpg);
+            frm.Show();
+            if (Select)
+                TabMain.SelectedTab = tpg;
+        }
+
         public void SetWindowRegion()
         {
+            this.Region = new Region(GetRoundedRectPath(new Rectangle(0, 0, this.Width, this.Height), 20));
         }
 
 

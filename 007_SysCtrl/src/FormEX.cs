@@ -1,0 +1,11 @@
+using SysBaseFrm;
+
+namespace SysCtrl
+{
+    /// <summary>
+    /// 主窗体基类
+    /// </summary>
+    public class FormEX : BaseFrm
+    {
+    }
+}
