@@ -204,7 +204,7 @@ namespace Reference.Implement
 			}
 			else
 			{
-				InterfaceUrl = CrossDic.GetValue("InterfaceUrl", null);
+				InterfaceUrl = CrossDic.GetValue("InterfaceUrl", "");
 				CrossDic.ClearValue("InterfaceUrl");
 			}
 
