@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -41,6 +44,34 @@ namespace Tests
         public static void Call(Action Run)
         {
             Host.Invoke(Run);
+        }
+
+        public static void Post(Action Run)
+        {
+            Host.BeginInvoke(Run);
+        }
+
+        static HashSet<Form> Taken = new HashSet<Form>();
+
+        /// <summary>
+        /// Closes an open message box, on whatever thread showed it, and gives its text; null when none is open.
+        /// </summary>
+        public static string TakeMessage()
+        {
+            Form Box = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated && f.Visible && !Taken.Contains(f));
+            if (Box == null)
+                return null;
+            Taken.Add(Box);
+            string Text = (string)Box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Box);
+            Box.BeginInvoke((Action)Box.Close);
+            return Text;
+        }
+
+        public static string WaitMessage()
+        {
+            string Text = null;
+            WaitFor(() => (Text = TakeMessage()) != null);
+            return Text;
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+using SysBaseFrm;
+
+namespace Tests
+{
+    /// <summary>
+    /// The module form that TestData.json's menus name.
+    /// </summary>
+    public class TabFrm : BaseFrm
+    {
+    }
+}
