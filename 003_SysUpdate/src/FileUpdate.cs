@@ -11,7 +11,7 @@ namespace SysUpdate
 {
     public class FileUpdate
     {
-        public int total;
+        public long total;
         private int now; //当前已更新的字节数
         public decimal pct;//更新进度的百分比
         private string ClientPath;
