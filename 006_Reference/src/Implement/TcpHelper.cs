@@ -170,7 +170,8 @@ namespace Reference.Implement
 		public void ModelExit(TcpModel model)
 		{
 			model.flag = false;
-			if (model.t.IsAlive)
+			// 读线程自己退出时不能中止自己，否则关闭和移出列表都不会执行
+			if (model.t.IsAlive && model.t != Thread.CurrentThread)
 			{
 				model.t.Abort();
 			}
@@ -231,7 +232,8 @@ namespace Reference.Implement
 						{
 							exit = true;
 						}
-						if (exit)
+						// 主动退出(Exit)后不再重连
+						if (exit && !PointExitFlag)
 						{
 
 							ip = IPAddress.Parse(host);
