@@ -177,6 +177,9 @@ namespace SysMain
                                 dynamic tem = ((ToolStripMenuItem)sender).Tag;
                                 // Switching organization closes every open tab, then rebuilds the
                                 // whole menu, including this list, for the new OrgCode.
+                                // The focus leaves the pages first: under Mono, Clear throws when a
+                                // page being removed holds it.
+                                TabMain.Focus();
                                 TabMain.TabPages.Clear();
                                 UserInfo.OrgCode = tem.OrgCode;
                                 UserInfo.OrgName = tem.OrgName;
