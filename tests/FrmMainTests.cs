@@ -14,17 +14,26 @@ namespace Tests
     /// <summary>
     /// FrmMain against the stand-in server. FrmMain is never closed: its FormClosed ends the process.
     /// </summary>
-    public class FrmMainTests
+    public class FrmMainTests : IDisposable
     {
+        List<Form> Opened = new List<Form>();
+
+        // Hidden, not closed: a window left showing only slows Mono's later tests.
+        public void Dispose()
+        {
+            Opened.ForEach(f => Ui.Call(() => f.Hide()));
+        }
+
         static LogInfo Login(string LogPwd = "p1", string OrgCode = "O1", string OrgName = "总部")
         {
             return new LogInfo("1", "u1", LogPwd, "张三", OrgCode, OrgName);
         }
 
         // As Program starts it; the server answers once the window has its handle.
-        static FrmMain Open(StandIn Srv, LogInfo Info)
+        FrmMain Open(StandIn Srv, LogInfo Info)
         {
             FrmMain Frm = Ui.Call(() => { FrmMain f = new FrmMain(Info); f.Show(); return f; });
+            Opened.Add(Frm);
             Srv.Serve();
             return Frm;
         }
@@ -129,6 +138,8 @@ namespace Tests
                 Assert.Equal(DockStyle.Fill, Page.Dock);
                 Assert.True(Ui.Call(() => Page.Visible));
 
+                // A double click on the strip focuses it first.
+                Ui.Call(() => Tab.Focus());
                 Ui.Call(() => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Tab, new object[] { EventArgs.Empty }));
                 Assert.Equal(0, Ui.Call(() => Tab.TabPages.Count));
             }
@@ -143,6 +154,8 @@ namespace Tests
                 Settle(Frm);
                 ToolStripMenuItem It = Item(Frm, "A", "表单");
                 Ui.Call(() => It.PerformClick());
+                // The user works in the tab before switching: the focus is inside it.
+                Ui.Call(() => Find<TabControl>(Frm, "TabMain").SelectedTab.Controls[0].Controls[0].Focus());
                 ToolStripMenuItem Org = Item(Frm, "切换组织", "分部");
                 Ui.Call(() => Org.PerformClick());
                 Assert.Equal(0, Ui.Call(() => Find<TabControl>(Frm, "TabMain").TabPages.Count));

@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using SysBaseFrm;
 
 namespace Tests
@@ -7,5 +8,9 @@ namespace Tests
     /// </summary>
     public class TabFrm : BaseFrm
     {
+        public TabFrm()
+        {
+            Controls.Add(new TextBox());
+        }
     }
 }

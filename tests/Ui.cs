@@ -24,6 +24,8 @@ namespace Tests
             Form f = null;
             Thread t = new Thread(() =>
             {
+                // Mono's own paint slips in windows the tests leave open must not end this loop.
+                Application.ThreadException += (sender, e) => Console.WriteLine(e.Exception);
                 f = new Form();
                 IntPtr h = f.Handle;
                 Ready.Set();
@@ -62,8 +64,12 @@ namespace Tests
             if (Box == null)
                 return null;
             Taken.Add(Box);
+            // Let the box's loop settle first: Mono trips over a box closed while it opens.
+            Thread.Sleep(300);
             string Text = (string)Box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Box);
-            Box.BeginInvoke((Action)Box.Close);
+            // As a user does: the message box's own button ends its loop.
+            Button Ok = ((Button[])Box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Box))[0];
+            Box.BeginInvoke((Action)Ok.PerformClick);
             return Text;
         }
 
