@@ -26,7 +26,7 @@ namespace SysRun
         /// <summary>
         /// 按服务端更新 BaseDirectory 下的 ClientPath 目录，逐页下载新增和变化的文件
         /// </summary>
-        public static void Update(string ClientPath)
+        static void Update(string ClientPath)
         {
             string Path = AppDomain.CurrentDomain.BaseDirectory + ClientPath;
             Directory.CreateDirectory(Path);
