@@ -94,6 +94,9 @@ namespace Tests
                 Assert.True(Ui.WaitFor(() => (Time = Text(Frm, "lbTime")) != ""));
                 Assert.True(DateTime.TryParse(Time, out DateTime t));
                 Assert.True(Ui.WaitFor(() => Text(Frm, "lbTime") != Time));
+                // Laid out by FrmMain_Resize, the status bar lies inside the window's client area.
+                Ui.Call(() => Frm.Size = new System.Drawing.Size(600, 400));
+                Assert.True(Ui.Call(() => Find<Control>(Frm, "pMain").Bottom <= Frm.ClientSize.Height));
             }
         }
 

@@ -1,4 +1,5 @@
 using SysBaseFrm;
+using System.Windows.Forms;
 
 namespace SysCtrl
 {
@@ -7,5 +8,12 @@ namespace SysCtrl
     /// </summary>
     public class FormEX : BaseFrm
     {
+        /// <summary>
+        /// 无边框
+        /// </summary>
+        public FormEX()
+        {
+            this.FormBorderStyle = FormBorderStyle.None;
+        }
     }
 }
