@@ -24,18 +24,20 @@ namespace Tests
             A.SetInfo("A", "http://a/");
             Assert.True(Ui.WaitFor(() => Count(Center, "A") == 0));
             B.CreateConnect("127.0.0.1", Port);
-            B.SetInfo("B", "http://b/");
-            Assert.True(Ui.WaitFor(() => Count(Center, "B") == 0));
-            Assert.Equal("http://a/", Center.GetModelByName("A").PointUrl);
-            Assert.Null(Center.GetModelByName("C"));
-
-            A.AddCount();
-            Assert.True(Ui.WaitFor(() => Count(Center, "A") == 1));
-            Assert.Same(Center.GetModelByName("B"), Center.GetReqModel());
+            // A SetInfo longer than the center's 100-byte reads, then two counts without a wait:
+            // sent before the center reads, they arrive together.
+            string UrlB = "http://b/" + new string('b', 100);
+            B.SetInfo("B", UrlB);
             B.AddCount();
-            Assert.True(Ui.WaitFor(() => Count(Center, "B") == 1));
             B.AddCount();
             Assert.True(Ui.WaitFor(() => Count(Center, "B") == 2));
+            Assert.Equal("http://a/", Center.GetModelByName("A").PointUrl);
+            Assert.Equal(UrlB, Center.GetModelByName("B").PointUrl);
+            Assert.Null(Center.GetModelByName("C"));
+
+            Assert.Same(Center.GetModelByName("A"), Center.GetReqModel());
+            A.AddCount();
+            Assert.True(Ui.WaitFor(() => Count(Center, "A") == 1));
             Assert.Same(Center.GetModelByName("A"), Center.GetReqModel());
             A.AddCount();
             Assert.True(Ui.WaitFor(() => Count(Center, "A") == 2));

@@ -61,6 +61,9 @@ namespace Reference.Implement
 				Thread t = new Thread((mod) =>
 				{
 					TcpModel model = (TcpModel)mod;
+					// 本连接已收到、未处理完的内容，每条消息以换行结束
+					Decoder dec = Encoding.Default.GetDecoder();
+					String rest = "";
 					while (model.flag)
 					{
 						if (model.sck.Poll(-1, SelectMode.SelectRead))
@@ -77,18 +80,25 @@ namespace Reference.Implement
 								else
 								{
 									//记录数据
-									String str = Encoding.Default.GetString(bs);
-									String pointCmd = JsonHelper.GetJsonStrVal(str,"PointCmd","");
-									String pointUrl = JsonHelper.GetJsonStrVal(str, "PointUrl", "");
-									String pointName = JsonHelper.GetJsonStrVal(str, "PointName", "");
-									if (pointCmd == "AddCount")
-										model.Count++;
-									else if (pointCmd == "DecCount")
-										model.Count--;
-									else if(pointCmd == "SetInfo")
+									char[] cs = new char[bs.Length];
+									rest += new String(cs, 0, dec.GetChars(bs, 0, recv, cs, 0));
+									int end;
+									while ((end = rest.IndexOf('\n')) >= 0)
 									{
-										model.PointName = pointName;
-										model.PointUrl = pointUrl;
+										String str = rest.Substring(0, end);
+										rest = rest.Substring(end + 1);
+										String pointCmd = JsonHelper.GetJsonStrVal(str,"PointCmd","");
+										String pointUrl = JsonHelper.GetJsonStrVal(str, "PointUrl", "");
+										String pointName = JsonHelper.GetJsonStrVal(str, "PointName", "");
+										if (pointCmd == "AddCount")
+											model.Count++;
+										else if (pointCmd == "DecCount")
+											model.Count--;
+										else if(pointCmd == "SetInfo")
+										{
+											model.PointName = pointName;
+											model.PointUrl = pointUrl;
+										}
 									}
 								}
 							}
@@ -264,7 +274,8 @@ namespace Reference.Implement
 			{
 				if (SckPoint.Connected)
 				{
-					SckPoint.Send(Encoding.Default.GetBytes(msg));
+					// 换行结束一条消息
+					SckPoint.Send(Encoding.Default.GetBytes(msg + "\n"));
 				}
 			}
 			catch (Exception)
