@@ -127,6 +127,13 @@ namespace Tests
             Assert.Equal("", F.Data);
             Assert.Equal("0123456789", File.ReadAllText(Dir + "/Sub/f.bin"));
             Assert.Equal(Time, File.GetLastWriteTime(Dir + "/Sub/f.bin"));
+
+            // An empty file has no page to write: it is still made anew, with the server's time.
+            Write(Dir + "/Sub/e.txt", "old", Time.AddDays(1));
+            FileUpdateModel E = Helper.GetFileData(new FileUpdateModel("/e.txt", Dir, Dir + "/Sub", "", "e.txt", 0, "2020-01-02 03:04:05", 4));
+            Assert.False(Helper.WriteFileData(E, true));
+            Assert.Equal("", File.ReadAllText(Dir + "/Sub/e.txt"));
+            Assert.Equal(Time, File.GetLastWriteTime(Dir + "/Sub/e.txt"));
         }
     }
 }

@@ -123,6 +123,8 @@ namespace FileUpdate
             }
             else
             {
+                // 空文件没有内容页，第 0 页删除后在这里重新建立
+                if (!File.Exists(sr)) File.Create(sr).Close();
                 var fi = new FileInfo(sr);
                 fi.LastWriteTime = DateTime.Parse(file.LastUpdateTime);
             }
