@@ -19,6 +19,8 @@ namespace Tests
             int Port = StandIn.FreePort();
             TcpHelper Center = new TcpHelper();
             Center.CreateListen("127.0.0.1", Port);
+            // Listening again replaces the listener.
+            Center.CreateListen("127.0.0.1", Port);
             TcpHelper A = new TcpHelper(), B = new TcpHelper();
             A.CreateConnect("127.0.0.1", Port);
             A.SetInfo("A", "http://a/");

@@ -35,7 +35,9 @@ namespace Reference.Implement
 		{
 			if (SckListen != null)
 			{
-				SckListen.Shutdown(SocketShutdown.Both);
+				// 监听中的 Socket 未连接，Shutdown 会抛出，直接 Close
+				if (SckListen.Connected)
+					SckListen.Shutdown(SocketShutdown.Both);
 				SckListen.Close();
 			}
 			SckListen = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -56,8 +58,8 @@ namespace Reference.Implement
 			{
 				//--------------------获取连接的Socket----------------------
 				Socket ServerSocket = (Socket)ar.AsyncState;
+				ServerSocket.BeginAccept(new AsyncCallback(AcceptCallBack), ServerSocket);//重复监听(先于 EndAccept，接入失败时也继续)
 				Socket Socket = ServerSocket.EndAccept(ar);
-				SckListen.BeginAccept(new AsyncCallback(AcceptCallBack), SckListen);//重复监听
 				Thread t = new Thread((mod) =>
 				{
 					TcpModel model = (TcpModel)mod;
