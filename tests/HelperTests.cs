@@ -21,7 +21,7 @@ namespace Tests
             ResultHelper Res = JsonHelper.GetResult(JsonHelper.CreateResult(null, false, "say \"no\"\r\n", "m"));
             Assert.False(Res.IsSucc);
             Assert.Equal("null", Res.JsonStr);
-            Assert.Equal("say \\\"no\\\"", Res.ErrMsg);
+            Assert.Equal("say \"no\"", Res.ErrMsg);
             Assert.Equal("m", Res.AlterMsg);
             Assert.Equal("{\"C\":3}", JsonHelper.GetResult(JsonHelper.CreateResult(new { C = 3 })).JsonStr);
             ResultHelper NoSucc = JsonHelper.GetResult("{\"ErrMsg\":\"e\"}");

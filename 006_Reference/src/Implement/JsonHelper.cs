@@ -88,8 +88,8 @@ namespace Reference.Implement
             {
                 IsSucc,
                 JsonStr = ResultStr,
-                ErrMsg = ErrMsg.Replace("\"", "\\\"").Replace("\r", "").Replace("\n", "").Replace("\t", ""),
-                AlterMsg = AlterMsg.Replace("\"", "\\\"").Replace("\r", "").Replace("\n", "").Replace("\t", "")
+                ErrMsg = ErrMsg.Replace("\r", "").Replace("\n", "").Replace("\t", ""),
+                AlterMsg = AlterMsg.Replace("\r", "").Replace("\n", "").Replace("\t", "")
             });
         }
         /// <summary>
@@ -239,7 +239,7 @@ namespace Reference.Implement
         {
             List<string> KeyList = new List<string>();
             JArray Jarr = JsonHelper.DeserializeObject<JArray>(JsonStr);
-            for (int Lie = 0; Lie < Jarr.Count; Lie++)
+            for (int Lie = 0; Jarr != null && Lie < Jarr.Count; Lie++)
                 KeyList.Add(Jarr[Lie].ToString());
             return KeyList;
         }
@@ -341,6 +341,7 @@ namespace Reference.Implement
             // The hash is over the UTF-8 bytes. Its 16 bytes give 32 hex characters, uppercased at
             // the end.
             byte[] md5Buf = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
+            md5.Dispose();
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < md5Buf.Length; i++)
             {

@@ -69,6 +69,8 @@ namespace Reference.Implement
 					}
 				}
 			}
+			if (resRun == null)//没有该方法或方法返回 null
+				return JsonHelper.CreateResult(null, false, "模块方法" + rh.MethodName + "调用错误", "");
 			return resRun.ToString();
 		}
 		#endregion
@@ -170,7 +172,7 @@ namespace Reference.Implement
 						beAdd = true;
 					}
 				}
-				if (beAdd)
+				if (beAdd && rh.InterfaceId != "" && !dicRun.ContainsKey(rh.InterfaceId))//只有 AttributeLog 的方法没有接口号；重复的接口号取第一个，同 TestCall
 					dicRun.Add(rh.InterfaceId, rh);
 			}
 

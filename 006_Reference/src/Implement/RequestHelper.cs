@@ -34,7 +34,7 @@ namespace Reference.Implement {
 				return _InterfaceId??"";
 			}
 			set{ 
-				_InterfaceId= value.Trim();
+				_InterfaceId= value?.Trim();
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace Reference.Implement {
 				return _LogUser ?? "";
 			}
 			set{ 
-				_LogUser= value.Trim();
+				_LogUser= value?.Trim();
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace Reference.Implement {
 				return _LogPwd??"";
 			}
 			set{ 
-				_LogPwd= value.Trim();
+				_LogPwd= value?.Trim();
 			}
 		}
 		/// <summary>
@@ -75,7 +75,7 @@ namespace Reference.Implement {
 				return _OrgCode ?? "";
 			}
 			set{ 
-				_OrgCode= value.Trim();
+				_OrgCode= value?.Trim();
 			}
 		}
 
@@ -89,7 +89,7 @@ namespace Reference.Implement {
 				return _JsonStr??"";
 			}
 			set{ 
-				_JsonStr= value.Trim();
+				_JsonStr= value?.Trim();
 			}
 		}
 		/// <summary>
