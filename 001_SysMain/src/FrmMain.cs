@@ -206,7 +206,8 @@ namespace SysMain
                             {
                                 // The suffix is kept in UserInfo.OrgName until another
                                 // organization is chosen.
-                                UserInfo.OrgName = UserInfo.OrgName + "(默认)";
+                                if (!UserInfo.OrgName.EndsWith("(默认)"))
+                                    UserInfo.OrgName = UserInfo.OrgName + "(默认)";
                                 lbOrg.Text = UserInfo.OrgName;
                                 MessageBox.Show("设置成功");
                             }
