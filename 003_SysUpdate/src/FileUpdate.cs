@@ -95,6 +95,7 @@ namespace SysUpdate
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return false;//写入失败时不再取这个文件的下一页
             }
 
             return file.Data != "";
