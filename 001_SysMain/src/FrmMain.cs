@@ -45,14 +45,14 @@ namespace SysMain
             TabMain.Height = pMain.Height - pBottom.Height;
             // Integer division leaves up to 2 pixels unused. A width of 1087 gives panels 362 wide
             // at 0, 362 and 724.
-            int Wivth = this.Width / 3;
+            int PnlWidth = this.Width / 3;
             Pnl1.Left = 0;
-            Pnl2.Left = Wivth;
-            Pnl3.Left = Wivth * 2;
+            Pnl2.Left = PnlWidth;
+            Pnl3.Left = PnlWidth * 2;
 
-            Pnl1.Width = Wivth;
-            Pnl2.Width = Wivth;
-            Pnl3.Width = Wivth;
+            Pnl1.Width = PnlWidth;
+            Pnl2.Width = PnlWidth;
+            Pnl3.Width = PnlWidth;
             SetWindowRegion();
         }
 
@@ -174,16 +174,16 @@ namespace SysMain
                             ts.Tag = new { OrgCode = ((dynamic)b)[i].Code, OrgName = ((dynamic)b)[i].Name };
                             ts.Click += (sender, e) =>
                             {                                
-                                dynamic tem = ((ToolStripMenuItem)sender).Tag;
+                                dynamic org = ((ToolStripMenuItem)sender).Tag;
                                 // Switching organization closes every open tab, then rebuilds the
                                 // whole menu, including this list, for the new OrgCode.
                                 // The focus leaves the pages first: under Mono, Clear throws when a
                                 // page being removed holds it.
                                 TabMain.Focus();
                                 TabMain.TabPages.Clear();
-                                UserInfo.OrgCode = tem.OrgCode;
-                                UserInfo.OrgName = tem.OrgName;
-                                lbOrg.Text = tem.OrgName;
+                                UserInfo.OrgCode = org.OrgCode;
+                                UserInfo.OrgName = org.OrgName;
+                                lbOrg.Text = org.OrgName;
                                 LoadMenu();
                             };
                             ((ToolStripMenuItem)(MenuTop.Items[0])).DropDownItems.Add(ts);

@@ -34,18 +34,18 @@ namespace SysUpdate
             var ckF = new { ChkList = dic };
             ResultHelper r = JsonHelper.GetResult(ModuleBase.CrossCall(Reference.Implement.JsonHelper.CreateRequest("SYS_GetUpdateList", "", "", "", ckF)));
 
-            Dictionary<string, FileUpdateModel> _SDic = new Dictionary<string, FileUpdateModel>();
-            Dictionary<string, FileUpdateModel> _AddDic = new Dictionary<string, FileUpdateModel>();
+            Dictionary<string, FileUpdateModel> dicAdd = new Dictionary<string, FileUpdateModel>();
+            Dictionary<string, FileUpdateModel> dicUpdate = new Dictionary<string, FileUpdateModel>();
 
             if (r.IsSucc)
             {
-                dynamic U = JsonHelper.DeserializeObject<object>(JsonHelper.GetJsonStrVal(r.JsonStr, "UpdFile", ""));
-                _SDic = JsonHelper.DeserializeObject<Dictionary<string, FileUpdateModel>>(Convert.ToString(U.New));
+                dynamic updFile = JsonHelper.DeserializeObject<object>(JsonHelper.GetJsonStrVal(r.JsonStr, "UpdFile", ""));
+                dicAdd = JsonHelper.DeserializeObject<Dictionary<string, FileUpdateModel>>(Convert.ToString(updFile.New));
 
-                _AddDic = JsonHelper.DeserializeObject<Dictionary<string, FileUpdateModel>>(Convert.ToString(U.Upd));
+                dicUpdate = JsonHelper.DeserializeObject<Dictionary<string, FileUpdateModel>>(Convert.ToString(updFile.Upd));
             }
 
-            return new { New = _SDic, Upd = _AddDic };
+            return new { New = dicAdd, Upd = dicUpdate };
         }
 
         /// <summary>

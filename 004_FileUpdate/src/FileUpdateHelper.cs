@@ -12,34 +12,34 @@ namespace FileUpdate
         //获取path文件夹中所有文件，SrcPath代表替换掉的前缀
         public void GetFile(string SrcPath, string Path, bool IsClient=false, bool AddRoot=true)
         {
-            string PathS = IsClient ? SrcPath : "";
-            string PathC = IsClient ? "" : SrcPath;
+            string PathC = IsClient ? SrcPath : "";
+            string PathS = IsClient ? "" : SrcPath;
             if(AddRoot)
             {
-                var ths = new DirectoryInfo(Path);
-                var fs = new FileUpdateModel("", PathC, PathS, "", ths.Name, 0, ths.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"), 0);
+                var root = new DirectoryInfo(Path);
+                var fs = new FileUpdateModel("", PathS, PathC, "", root.Name, 0, root.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"), 0);
                 fs.IsDidc = true;
                 dic.Add("", fs);
             }
             var fis = Directory.GetFiles(Path).ToList();
-            for (int iii=0;iii< fis.Count;iii++)
+            for (int i = 0; i < fis.Count; i++)
             {
-                var fi = new FileInfo(fis[iii]);
+                var fi = new FileInfo(fis[i]);
                 var Key = fi.FullName.Replace(SrcPath, "");
                 var SubPath = Path.Replace(SrcPath, "");
-                var fs = new FileUpdateModel(Key, PathC, PathS, SubPath, fi.Name, fi.Length, fi.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"), 0);
+                var fs = new FileUpdateModel(Key, PathS, PathC, SubPath, fi.Name, fi.Length, fi.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"), 0);
                 dic.Add(Key, fs);
             }
             var dis = Directory.GetDirectories(Path).ToList();
-            for (int iii = 0; iii < dis.Count; iii++)
+            for (int i = 0; i < dis.Count; i++)
             {
-                var di = new DirectoryInfo(dis[iii]);
+                var di = new DirectoryInfo(dis[i]);
                 var Key = di.FullName.Replace(SrcPath, "");
                 var SubPath = Path.Replace(SrcPath, "");
-                var fs = new FileUpdateModel(Key, PathC, PathS, SubPath, di.Name, 0, di.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"), 0);
+                var fs = new FileUpdateModel(Key, PathS, PathC, SubPath, di.Name, 0, di.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"), 0);
                 fs.IsDidc = true;
                 dic.Add(Key, fs);
-                GetFile(SrcPath, dis[iii], IsClient, false);
+                GetFile(SrcPath, dis[i], IsClient, false);
             }
         }
 

@@ -31,9 +31,9 @@ namespace SysBaseFrm
                 // list from changing while it is enumerated here.
                 lock (tList)
                 {
-                    foreach (Thread tthread in tList)
+                    foreach (Thread thread in tList)
                     {
-                        tthread.Abort();
+                        thread.Abort();
                     }
                 }
             };

@@ -59,7 +59,7 @@ namespace Reference.Implement
 				//--------------------获取连接的Socket----------------------
 				Socket ServerSocket = (Socket)ar.AsyncState;
 				ServerSocket.BeginAccept(new AsyncCallback(AcceptCallBack), ServerSocket);//重复监听(先于 EndAccept，接入失败时也继续)
-				Socket Socket = ServerSocket.EndAccept(ar);
+				Socket ClientSocket = ServerSocket.EndAccept(ar);
 				Thread t = new Thread((mod) =>
 				{
 					TcpModel model = (TcpModel)mod;
@@ -124,7 +124,7 @@ namespace Reference.Implement
 				//--------------儲存数据------------------
 				lock (TcpLst)
 				{
-					TcpModel tm = new TcpModel("", Socket, t);
+					TcpModel tm = new TcpModel("", ClientSocket, t);
 					TcpLst.Add(tm);
 					t.Start(tm);
 				}
@@ -289,16 +289,16 @@ namespace Reference.Implement
 		/// </summary>
 		public void AddCount()
 		{
-			Dictionary<string, object> ip = JsonHelper.MakeDic(new object[] { "PointCmd", "AddCount" });
-			SendMsg(JsonHelper.Serialize(ip));
+			Dictionary<string, object> msg = JsonHelper.MakeDic(new object[] { "PointCmd", "AddCount" });
+			SendMsg(JsonHelper.Serialize(msg));
 		}
 		/// <summary>
 		/// 减少请求数目(调用)
 		/// </summary>
 		public void DecCount()
 		{
-			Dictionary<string, object> ip = JsonHelper.MakeDic(new object[] { "PointCmd", "DecCount" });
-			SendMsg(JsonHelper.Serialize(ip));
+			Dictionary<string, object> msg = JsonHelper.MakeDic(new object[] { "PointCmd", "DecCount" });
+			SendMsg(JsonHelper.Serialize(msg));
 		}
 		/// <summary>
 		/// 注册服务器信息(调用)
@@ -307,8 +307,8 @@ namespace Reference.Implement
 		{
 			this.PointName = PointName;
 			this.PointUrl = PointUrl;
-			Dictionary<string, object> ip = JsonHelper.MakeDic(new object[] { "PointCmd", "SetInfo", "PointName", PointName, "PointUrl", PointUrl });
-			SendMsg(JsonHelper.Serialize(ip));
+			Dictionary<string, object> msg = JsonHelper.MakeDic(new object[] { "PointCmd", "SetInfo", "PointName", PointName, "PointUrl", PointUrl });
+			SendMsg(JsonHelper.Serialize(msg));
 		}
 	}
 

@@ -56,12 +56,12 @@ namespace Reference.Implement
 		/// 设置服务器信息
 		/// </summary>
 		/// <param name="ServerAction"></param>
-		/// <param name="SetverHost"></param>
+		/// <param name="ServerHost"></param>
 		/// <param name="ServerPort"></param>
-		public void SetServer(String ServerAction,String SetverHost, int ServerPort)
+		public void SetServer(String ServerAction,String ServerHost, int ServerPort)
 		{
 			this.ServerAction = ServerAction;
-			this.ServerHost = SetverHost;
+			this.ServerHost = ServerHost;
 			this.ServerPort = ServerPort;
 		}
 		/// <summary>
