@@ -157,13 +157,12 @@ namespace SysMain
         {
             this.SyncLoad(a =>
             {
-                var dyo = new { LogUser = UserInfo.LogUser, LogPwd = UserInfo.LogPwd };
                 // The organization list is requested with an empty organization code.
-                string reqJson = JsonHelper.CreateRequest("SYS_GetUserOrg", UserInfo.LogUser, UserInfo.LogPwd, "", dyo);
+                string reqJson = JsonHelper.CreateRequest("SYS_GetUserOrg", UserInfo.LogUser, UserInfo.LogPwd, "", new { LogUser = UserInfo.LogUser, LogPwd = UserInfo.LogPwd });
                 ResultHelper rh = JsonHelper.GetResult(ModuleBase.CrossCall(reqJson));
                 if (rh.IsSucc)
                 {
-                    List<object> lstM = JsonHelper.DeserializeObject<List<object>>(JsonHelper.GetJsonStrVal(rh.JsonStr, "rows", "").ToString());
+                    List<object> lstM = JsonHelper.DeserializeObject<List<object>>(JsonHelper.GetJsonStrVal(rh.JsonStr, "rows", ""));
                     this.SyncBack(b =>
                     {
                         for (int i = 0; i < lstM.Count; i++)
@@ -228,7 +227,7 @@ namespace SysMain
         {
             // The assembly is loaded while the menu is built, not on click. If loading fails, Tag
             // is null and the click shows a message instead.
-            Type tp = LoadForm(new FormInfo(info.SubPath, info.FileName, info.FullClassName));
+            Type tp = LoadForm(info);
             ToolStripMenuItem ts = new ToolStripMenuItem();
             ts.Tag = tp;
             ts.Text = Title;
@@ -238,8 +237,7 @@ namespace SysMain
                 {
                     if (ts.Tag != null)
                     {
-                        Type tpine = (Type)ts.Tag;
-                        AddTab(Title, tpine, true);
+                        AddTab(Title, (Type)ts.Tag, true);
                     }
                     else
                     {

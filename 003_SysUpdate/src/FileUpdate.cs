@@ -29,8 +29,6 @@ namespace SysUpdate
         /// <param name="dic">客户端生成的文件集合</param>
         public object CheckFile(Dictionary<string, FileUpdateModel> dic)
         {
-            string path = AppDomain.CurrentDomain.BaseDirectory + ClientPath;
-
             var ckF = new { ChkList = dic };
             ResultHelper r = JsonHelper.GetResult(ModuleBase.CrossCall(Reference.Implement.JsonHelper.CreateRequest("SYS_GetUpdateList", "", "", "", ckF)));
 
@@ -53,19 +51,16 @@ namespace SysUpdate
         /// </summary>
         public void CalcTotal(dynamic dc)
         {
-            var req1 = dc.New;
-            dynamic dc2 = dc.Upd;
-
             now = 0;
             total = 0;
-            foreach (var Mkey in req1.Keys)
+            foreach (var key in dc.New.Keys)
             {
-                total += req1[Mkey].FileSize;
+                total += dc.New[key].FileSize;
             }
 
-            foreach (var Akey in dc2.Keys)
+            foreach (var key in dc.Upd.Keys)
             {
-                total += dc2[Akey].FileSize;
+                total += dc.Upd[key].FileSize;
             }
         }
 
@@ -82,7 +77,7 @@ namespace SysUpdate
             if (file.RealSize > 0)
             {
                 now += file.RealSize;
-                pct = Math.Round((decimal)now * 100 / (decimal)total);
+                pct = Math.Round((decimal)now * 100 / total);
                 pct = pct > 100 ? 100 : pct;
             }
 

@@ -114,8 +114,7 @@ namespace FileUpdate
 
             if (file.RealSize > 0)
             {
-                var helper = new FileUpdateHelper();
-                var buf = helper.DecodeBase64(file.Data);
+                var buf = DecodeBase64(file.Data);
 
                 var fs = File.Open(sr, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                 fs.Write(buf, 0, file.RealSize);

@@ -49,12 +49,11 @@ namespace SysBaseFrm
             Thread t = new Thread((obj) =>
             {
                 Run(obj);
-                Thread Ct = Thread.CurrentThread;
                 lock (tList)
                 {
                     // The thread removes itself only after Run returns normally, so only
                     // unfinished loads are aborted when the window closes.
-                    int i = tList.IndexOf(Ct);
+                    int i = tList.IndexOf(Thread.CurrentThread);
                     if (i > -1)
                     {
                         tList.RemoveAt(i);

@@ -37,8 +37,7 @@ public class BaseCls : ModuleBase
 
             string TranJson = JsonHelper.GetJsonStrVal(req.JsonStr, "TranJson", "");
 
-            Dictionary<string, object> dic = null;
-            dic = JsonHelper.MakeDic("LogUser", req.LogUser,
+            Dictionary<string, object> dic = JsonHelper.MakeDic("LogUser", req.LogUser,
                 "LogPwd", req.LogPwd, "TranJson", TranJson);
           
             // The request is signed with the host admin credentials. The caller's own credentials
@@ -84,14 +83,13 @@ public class BaseCls : ModuleBase
                 if (rh.eLog == EnLog.Normal)
                 {
                     string TranJson = JsonHelper.GetJsonStrVal(req.JsonStr, "TranJson", "");
-                    Dictionary<string, object> dic = null;
-                    dic = JsonHelper.MakeDic("InterfaceId", req.InterfaceId, 
+                    Dictionary<string, object> dic = JsonHelper.MakeDic("InterfaceId", req.InterfaceId, 
                         "RunDesc", rh.RunDesc,"LogUser", req.LogUser,
                         "PrmStr", req.JsonStr);
                     dic = JsonHelper.MakeDic(dic, "TranJson", TranJson);
                     string swJson = JsonHelper.CreateRequest("SYS_LogInterface",
                         ah.AdminUser, ah.AdminPwd,req.OrgCode, dic);
-                    string swRes = ModuleBase.CrossCall(swJson,null);
+                    ModuleBase.CrossCall(swJson,null);
                 }
             }
 

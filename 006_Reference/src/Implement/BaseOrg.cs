@@ -45,10 +45,9 @@ public class BaseOrg : BaseCls
             // NotCheckOrg falls back to the BaseCls user check alone.
             string TranJson = JsonHelper.GetJsonStrVal(req.JsonStr, "TranJson", "");
 
-            Dictionary<string, object> dic = null;
             // Only LogUser goes to SYS_CheckUserOrg, with OrgCode as the request's organisation.
             // The user password is not forwarded.
-            dic = JsonHelper.MakeDic("TranJson", TranJson,"LogUser"
+            Dictionary<string, object> dic = JsonHelper.MakeDic("TranJson", TranJson,"LogUser"
                 ,req.LogUser);
 
             string swJson = JsonHelper.CreateRequest("SYS_CheckUserOrg",

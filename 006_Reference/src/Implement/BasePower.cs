@@ -31,9 +31,8 @@ public class BasePower : BaseOrg
 
             string TranJson = JsonHelper.GetJsonStrVal(req.JsonStr, "TranJson", "");
 
-            Dictionary<string, object> dic = null;
             // OrgCode is sent both in the dictionary and as the request's organisation argument.
-            dic = JsonHelper.MakeDic("CheckInterfaceId", req.InterfaceId,
+            Dictionary<string, object> dic = JsonHelper.MakeDic("CheckInterfaceId", req.InterfaceId,
                 "OrgCode", req.OrgCode, "LogUser", req.LogUser);
             dic = JsonHelper.MakeDic(dic, "TranJson", TranJson);
 

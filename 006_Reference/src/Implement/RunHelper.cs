@@ -93,7 +93,7 @@ namespace Reference.Implement {
 		{
 			get
 			{
-				return _CrossDic??null;
+				return _CrossDic;
 			}
 			set{
 				this._CrossDic= value;
