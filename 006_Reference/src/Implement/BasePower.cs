@@ -13,13 +13,13 @@ namespace Reference.Implement
 public class BasePower : BaseOrg
     {
         /// <summary>
-        /// Any non-zero eAttr skips the permission check and hands the call to BaseOrg, which
+        /// Any eAttr but Normal skips the permission check and hands the call to BaseOrg, which
         /// decides between the user and organisation checks.
         /// </summary>
         public override string RunBefore(RunHelper rh)
         {
             // 判断权限属性：不进行主调用检查，那么无需权限判断
-            if (rh.eAttr != 0) return base.RunBefore(rh);
+            if (rh.eAttr != EnAttr.Normal) return base.RunBefore(rh);
 
             RequestHelper req = JsonHelper.GetRequest(rh.JsonStr);
             AdminHelper ah = ModuleBase.GetCtrl().GetAdmin();
