@@ -51,16 +51,19 @@ namespace SysUpdate
         /// </summary>
         public void CalcTotal(dynamic dc)
         {
+            dynamic dicAdd = dc.New;
+            dynamic dicUpdate = dc.Upd;
+
             now = 0;
             total = 0;
-            foreach (var key in dc.New.Keys)
+            foreach (var key in dicAdd.Keys)
             {
-                total += dc.New[key].FileSize;
+                total += dicAdd[key].FileSize;
             }
 
-            foreach (var key in dc.Upd.Keys)
+            foreach (var key in dicUpdate.Keys)
             {
-                total += dc.Upd[key].FileSize;
+                total += dicUpdate[key].FileSize;
             }
         }
 
